@@ -494,7 +494,7 @@ namespace disassembler
 				string sError = "";
 				if( _CheckFileAttributesInvalid() )
 					sError = "Source file size not a valid type.";
-				else if( txtCurrentFileSize.Text == "0" || lCalculatedSplitFileSize == 0 )
+				else if( txtCurrentFileSize.Text == "0" || glSourceFileSize == 0 )
 					sError = @"Source file size is 0.  Invalid source file.";
 				else if( glSourceFileSize <= c1Meg )
 					sError = "File size is less than 1M.";
@@ -508,27 +508,23 @@ namespace disassembler
 					sError = "There is not enough drive space on desired disk.";
 
 				string sFileName = txtTargetDirectory.Text + @"\" + txtNewFilesRootName.Text + ".split";
-				bool bFileExists = false;
-				// giNumberOfFiles holds the count from the previous confirmed split and is 0
-				// before the first one. This scan therefore uses that count, not the count for the
-				// current file.
-				for( long i = 1; i <= giNumberOfFiles; i++ )
-					if( File.Exists( sFileName + i ) )
-					{
-						bFileExists = true;
-						break;
-					}
+				// The pieces already there are counted as the Reassembler counts them: from 1 up to
+				// the first missing number.
+				long lExistingFiles = 0;
+				while( File.Exists( sFileName + (lExistingFiles + 1) ) )
+					lExistingFiles++;
 
-				// Existing pieces are deleted without asking only when the option prompt is on and
-				// the user confirms. If the prompt is off, the split goes ahead over the existing
-				// files.
-				if( bFileExists && gfrmOptionMenu.OPT_GetPromptDelete() )
+				// Existing pieces are deleted once the user confirms, or without asking when the
+				// option prompt is off.
+				if( lExistingFiles > 0 )
 				{
-					DialogResult dr = MessageBox.Show( (IWin32Window)this, "Target file already exists. Continue?",  
+					DialogResult dr = DialogResult.OK;
+					if( gfrmOptionMenu.OPT_GetPromptDelete() )
+						dr = MessageBox.Show( (IWin32Window)this, "Target file already exists. Continue?",  
 						"File exists", MessageBoxButtons.OKCancel, MessageBoxIcon.Question );
 					if( dr == DialogResult.OK )
 					{
-						for( long i = 1; i <= giNumberOfFiles; i++ )
+						for( long i = 1; i <= lExistingFiles; i++ )
 							File.Delete( sFileName + i );
 					}
 					else
@@ -614,7 +610,7 @@ namespace disassembler
 					_GetFileSize( txtFileNameToSplit.Text );
 					// The root name is the last path segment. The target directory is what is left
 					// after removing that text, so it keeps its trailing backslash.
-					string[] sList = txtFileNameToSplit.Text.Split('\\');
+					string[] sList = txtFileNameToSplit.Text.Split('\\', Path.DirectorySeparatorChar);
 					txtNewFilesRootName.Text = sList[sList.Length-1];
 					txtTargetDirectory.Text = txtFileNameToSplit.Text.Replace(txtNewFilesRootName.Text,"");
 				}
@@ -645,8 +641,8 @@ namespace disassembler
 				fsSourceFile = new System.IO.FileStream( sTempFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read );
 				brSourceFile = new System.IO.BinaryReader( fsSourceFile );
 				int i = 1;
-				// OpenOrCreate does not truncate. An existing longer file would keep its old tail
-				// bytes, and this is why any existing pieces are deleted during validation.
+				// OpenOrCreate does not truncate, so the validation deletes any existing pieces
+				// first.
 				fsSplitFile = new System.IO.FileStream( sFileName + i, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write );
 				bwSplitFile = new System.IO.BinaryWriter( fsSplitFile );
 				callback.SetText( "Creating file " + sFileName + i );
@@ -678,8 +674,7 @@ namespace disassembler
 					Thread.Sleep( 0 );
 					// A piece is closed once it reaches or passes the piece size. Each read adds
 					// up to one block, so a piece can go past the piece size by less than one
-					// block. If the source ends exactly on a piece boundary, one more empty piece
-					// is opened before EOF.
+					// block. The next piece is opened only while bytes of the source remain.
 					if( lBytesInFile >= lCalculatedSplitFileSize )
 					{
 						bwSplitFile.Close();
@@ -687,11 +682,12 @@ namespace disassembler
 						bwSplitFile = null;
 						fsSplitFile = null;
 						i++; //Next file
-						// After the last full piece, a new piece is created before the next read
-						// finds EOF, so the last piece on disk can be empty.
-						fsSplitFile = new System.IO.FileStream( sFileName + i, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write );
-						bwSplitFile = new System.IO.BinaryWriter( fsSplitFile );
-						callback.SetText( "Creating file " + sFileName + i );
+						if( lBytesRead < glSourceFileSize )
+						{
+							fsSplitFile = new System.IO.FileStream( sFileName + i, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write );
+							bwSplitFile = new System.IO.BinaryWriter( fsSplitFile );
+							callback.SetText( "Creating file " + sFileName + i );
+						}
 						lBytesInFile = 0;
 					}								
 				}

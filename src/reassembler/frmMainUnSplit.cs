@@ -656,7 +656,7 @@ namespace reassembler
             // The target name is the last path segment with ".split1" removed. For example,
             // "C:\x\movie.avi.split1" gives "movie.avi".
             string sTempString = txtFileNameToUnSplit.Text.Replace(".split1", "");
-            txtTargetFileName.Text = sTempString.Split('\\')[sTempString.Split('\\').Length - 1];
+            txtTargetFileName.Text = sTempString.Split('\\', Path.DirectorySeparatorChar)[sTempString.Split('\\', Path.DirectorySeparatorChar).Length - 1];
             // The directory is what remains of the source path after removing the name plus
             // ".split1". In the example above, that is "C:\x\".
             txtTargetDirectory.Text = txtFileNameToUnSplit.Text.Replace(txtTargetFileName.Text + ".split1","");

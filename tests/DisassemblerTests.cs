@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using System.IO;
+using disassembler;
+using Xunit;
+
+namespace SplitIt.Tests
+{
+	public class DisassemblerTests : UiTest
+	{
+		[Fact]
+		public void SplitCutsTheSourceIntoTheConfirmedPieces()
+		{
+			byte[] source = MakeFile("data.bin", 3 * 1048576 + 12345);
+			Assert.Equal("data.bin.split1 ... data.bin.split2", Split("data.bin", ""));
+			Assert.Equal(new[] { "data.bin.split1", "data.bin.split2" }, Pieces("data.bin"));
+			Assert.Equal(source, Join("data.bin", 2));
+		}
+
+		[Fact]
+		public void SourceEndingOnAPieceBoundaryGetsNoEmptyPiece()
+		{
+			byte[] source = MakeFile("data.bin", 4 * 1048576);
+			Assert.Equal("data.bin.split1 ... data.bin.split2", Split("data.bin", "2"));
+			Assert.Equal(new[] { "data.bin.split1", "data.bin.split2" }, Pieces("data.bin"));
+			Assert.Equal(source, Join("data.bin", 2));
+		}
+
+		[Fact]
+		public void SecondSplitWithoutThePromptReplacesEveryOldPiece()
+		{
+			byte[] source = MakeFile("data.bin", 4 * 1048576);
+			SaveOptions<frmMainSplit>(false, true);
+			Split("data.bin", "1");
+			Assert.Equal(4, Pieces("data.bin").Length);
+
+			Split("data.bin", "2");
+			Assert.Equal(new[] { "data.bin.split1", "data.bin.split2" }, Pieces("data.bin"));
+			Assert.Equal(source, Join("data.bin", 2));
+		}
+
+		[Fact]
+		public void OldPiecesStayWhenTheQuestionIsCancelled()
+		{
+			MakeFile("data.bin", 4 * 1048576);
+			Split("data.bin", "1");
+			byte[] oldPieces = Join("data.bin", 4);
+
+			string sQuestion = null;
+			string sRefusal = null;
+			FromLauncher("btnSplit",
+				Ui.On<frmMainSplit>(f =>
+				{
+					Ui.SetText(f, "txtFileNameToSplit", sDir + "data.bin");
+					Ui.SetText(f, "txtDesiredFileSize", "2");
+					Ui.Click(f, "btnGo");
+				}),
+				Ui.Message(false, m => sQuestion = m),
+				Ui.Message(true, m => sRefusal = m),
+				Ui.On<frmMainSplit>(f => Ui.Click(f, "btnQuit")));
+
+			Assert.Equal("Target file already exists. Continue?", sQuestion);
+			Assert.Equal("Target file exists.  Please select another target file name.", sRefusal);
+			Assert.Equal(4, Pieces("data.bin").Length);
+			Assert.Equal(oldPieces, Join("data.bin", 4));
+		}
+
+		[Fact]
+		public void EachWrongInputGetsItsOwnMessageAndNoPiece()
+		{
+			MakeFile("data.bin", 4 * 1048576);
+			MakeFile("small.bin", 1048576);
+			List<string> messages = new List<string>();
+			FromLauncher("btnSplit",
+				Ui.On<frmMainSplit>(f =>
+				{
+					Ui.SetText(f, "txtFileNameToSplit", sDir + "data.bin");
+					Ui.SetText(f, "txtDesiredFileSize", "");
+					Ui.Click(f, "btnGo");
+				}),
+				Ui.Message(true, messages.Add),
+				Ui.On<frmMainSplit>(f =>
+				{
+					Ui.SetText(f, "txtDesiredFileSize", "4");
+					Ui.Click(f, "btnGo");
+				}),
+				Ui.Message(true, messages.Add),
+				Ui.On<frmMainSplit>(f =>
+				{
+					Ui.SetText(f, "txtFileNameToSplit", sDir + "small.bin");
+					Ui.Click(f, "btnGo");
+				}),
+				Ui.Message(true, messages.Add),
+				Ui.On<frmMainSplit>(f => Ui.Click(f, "btnQuit")));
+
+			Assert.Equal(new[]
+			{
+				"Desired split file size is 0, please re-enter split file size.",
+				"Desired split file size is greater than or equal to source file, please re-enter split file size.",
+				"File size is less than 1M.",
+			}, messages);
+			Assert.Empty(Directory.GetFiles(sDir, "*.split*"));
+		}
+
+		[Fact]
+		public void BatchFileFollowsTheOptionSavedInAnotherWindow()
+		{
+			MakeFile("data.bin", 3 * 1048576 + 12345);
+			SaveOptions<frmMainSplit>(true, false);
+			Split("data.bin", "1");
+			Assert.False(File.Exists(sDir + "join-data.bin.bat"));
+
+			foreach (string piece in Pieces("data.bin"))
+				File.Delete(sDir + piece);
+			SaveOptions<frmMainSplit>(true, true);
+			Split("data.bin", "1");
+			Assert.Equal("COPY /B \"data.bin.split1\"+\"data.bin.split2\"+\"data.bin.split3\"+\"data.bin.split4\" \"data.bin\"",
+				File.ReadAllText(sDir + "join-data.bin.bat"));
+		}
+	}
+}

@@ -1,0 +1,70 @@
+using System.IO;
+using System.Linq;
+using reassembler;
+using summaryForm;
+using Xunit;
+
+namespace SplitIt.Tests
+{
+	public class ReassemblerTests : UiTest
+	{
+		// Opens a Reassembler from the launcher on the first piece and presses Go!; the steps
+		// given answer what follows, and the window is closed last.
+		private void Reassemble(bool bDeleteFiles, params Step[] after)
+		{
+			FromLauncher("btnUnSplit", new[]
+			{
+				Ui.On<frmMainUnSplit>(f =>
+				{
+					Ui.SetText(f, "txtFileNameToUnSplit", sDir + "data.bin.split1");
+					Ui.Find<System.Windows.Forms.CheckBox>(f, "chkFileDelete").Checked = bDeleteFiles;
+					Ui.Click(f, "btnGo");
+				}),
+			}.Concat(after).Concat(new[] { Ui.On<frmMainUnSplit>(f => Ui.Click(f, "btnQuit")) }).ToArray());
+		}
+
+		private byte[] MakePieces()
+		{
+			byte[] joined = new byte[0];
+			for (int i = 1; i <= 3; i++)
+				joined = joined.Concat(MakeFile("data.bin.split" + i, 100000 + i)).ToArray();
+			return joined;
+		}
+
+		[Fact]
+		public void ReassembleJoinsTheSplitPiecesAndDeletesThem()
+		{
+			byte[] source = MakeFile("data.bin", 3 * 1048576 + 12345);
+			Split("data.bin", "");
+			File.Delete(sDir + "data.bin");
+
+			Reassemble(true, Ui.On<SummaryForm>(f => Ui.Press(f, true)), Ui.Message(true));
+			Assert.Equal(source, File.ReadAllBytes(sDir + "data.bin"));
+			Assert.Empty(Pieces("data.bin"));
+		}
+
+		[Fact]
+		public void CancelledSummaryLeavesNoFileAndKeepsThePieces()
+		{
+			MakePieces();
+			Reassemble(true, Ui.On<SummaryForm>(f => Ui.Press(f, false)));
+			Assert.False(File.Exists(sDir + "data.bin"));
+			Assert.Equal(3, Pieces("data.bin").Length);
+		}
+
+		[Fact]
+		public void ExistingTargetStaysOnCancelAndIsReplacedWithoutThePrompt()
+		{
+			byte[] joined = MakePieces();
+			byte[] existing = MakeFile("data.bin", 5000);
+			string sQuestion = null;
+			Reassemble(false, Ui.Message(false, m => sQuestion = m), Ui.Message(true));
+			Assert.Equal("File " + sDir + "\\data.bin already exists. Continue?", sQuestion);
+			Assert.Equal(existing, File.ReadAllBytes(sDir + "data.bin"));
+
+			SaveOptions<frmMainUnSplit>(false, true);
+			Reassemble(false, Ui.On<SummaryForm>(f => Ui.Press(f, true)), Ui.Message(true));
+			Assert.Equal(joined, File.ReadAllBytes(sDir + "data.bin"));
+		}
+	}
+}

@@ -1,0 +1,201 @@
+// Drives the program's real forms: a timer answers each modal form in turn while the job runs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SplitIt.Tests
+{
+	public class Step
+	{
+		public Func<Form, bool> Matches;
+		public Action<Form> Act;
+		public string Name;
+	}
+
+	public static class Ui
+	{
+		// Runs start, which opens a modal form and returns once it closes; on each tick the first
+		// step left acts on the newest visible form if it is the form that step waits for.
+		public static void Run(Action start, params Step[] steps)
+		{
+			Queue<Step> queue = new Queue<Step>(steps);
+			DateTime deadline = DateTime.Now.AddSeconds(60);
+			bool bPending = false;
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+				if (DateTime.Now > deadline)
+				{
+					timer.Stop();
+					foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList())
+						f.Close();
+				}
+				else if (!bPending && top != null && queue.Count > 0 && queue.Peek().Matches(top))
+				{
+					// The step runs after this tick returns: a tick that waits in a modal form
+					// would keep the timer from ticking again.
+					Step step = queue.Dequeue();
+					bPending = true;
+					top.BeginInvoke((MethodInvoker)delegate { bPending = false; step.Act(top); });
+				}
+			};
+			timer.Start();
+			try
+			{
+				start();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+			Assert.True(queue.Count == 0, "Not reached: " + string.Join(", ", queue.Select(s => s.Name)));
+		}
+
+		public static Step On<T>(Action<T> act) where T : Form
+		{
+			return new Step { Name = typeof(T).Name, Matches = f => f is T, Act = f => act((T)f) };
+		}
+
+		// Answers a MessageBox with its AcceptButton (OK) or its CancelButton, and hands on its text.
+		public static Step Message(bool accept, Action<string> seen = null)
+		{
+			return new Step
+			{
+				Name = "MessageBox",
+				Matches = f => f.GetType().Name == "MessageBoxForm",
+				Act = f =>
+				{
+					if (seen != null)
+						seen((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+					Press(f, accept);
+				}
+			};
+		}
+
+		public static void Press(Form f, bool accept)
+		{
+			(accept ? f.AcceptButton : f.CancelButton).PerformClick();
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true).Single();
+		}
+
+		public static void Click(Control parent, string name)
+		{
+			Find<Button>(parent, name).PerformClick();
+		}
+
+		public static void SetText(Control parent, string name, string text)
+		{
+			Find<Control>(parent, name).Text = text;
+		}
+	}
+
+	// Each test gets its own folder and starts with the program's registry key empty; the key's
+	// values are put back afterwards.
+	public abstract class UiTest : IDisposable
+	{
+		protected const string cRegistryPath = SplitUtil.frmSplitIt.cRegistryPath;
+		protected readonly string sDir;
+		private readonly Dictionary<string, object> savedValues;
+
+		protected UiTest()
+		{
+			sDir = Path.Combine(Path.GetTempPath(), "splitit-" + Guid.NewGuid().ToString("N")) + "/";
+			Directory.CreateDirectory(sDir);
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(cRegistryPath))
+				if (key != null)
+					savedValues = key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
+			Registry.CurrentUser.DeleteSubKeyTree(cRegistryPath, false);
+		}
+
+		public void Dispose()
+		{
+			Registry.CurrentUser.DeleteSubKeyTree(cRegistryPath, false);
+			if (savedValues != null)
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(cRegistryPath))
+					foreach (KeyValuePair<string, object> value in savedValues)
+						key.SetValue(value.Key, value.Value);
+			Directory.Delete(sDir, true);
+		}
+
+		// Splits sDir + name from a new Disassembler window that the launcher opens, with the given
+		// split size in MB ("" keeps the size the window suggests), and returns the piece names
+		// that the confirmation shows. The steps given answer what comes between Go! and the
+		// confirmation.
+		protected string Split(string name, string sSplitSize, params Step[] between)
+		{
+			string sConfirmed = null;
+			List<Step> steps = new List<Step>();
+			steps.Add(Ui.On<disassembler.frmMainSplit>(f =>
+			{
+				Ui.SetText(f, "txtFileNameToSplit", sDir + name);
+				if (sSplitSize != "")
+					Ui.SetText(f, "txtDesiredFileSize", sSplitSize);
+				Ui.Click(f, "btnGo");
+			}));
+			steps.AddRange(between);
+			steps.Add(Ui.On<ConfirmSplitForm.frmConfirmSplit>(f =>
+			{
+				sConfirmed = Ui.Find<TextBox>(f, "txtSplitFileNames").Text;
+				Ui.Press(f, true);
+			}));
+			steps.Add(Ui.Message(true));
+			steps.Add(Ui.On<disassembler.frmMainSplit>(f => Ui.Click(f, "btnQuit")));
+			FromLauncher("btnSplit", steps.ToArray());
+			return sConfirmed;
+		}
+
+		// Saves the Options dialog of a window of type T that the launcher opens.
+		protected void SaveOptions<T>(bool bPromptDelete, bool bDoBatch) where T : Form
+		{
+			FromLauncher(typeof(T) == typeof(disassembler.frmMainSplit) ? "btnSplit" : "btnUnSplit",
+				Ui.On<T>(f => Ui.Click(f, "btnOptions")),
+				Ui.On<OptionsForm.frmOptions>(f =>
+				{
+					Ui.Find<CheckBox>(f, "chkPromptDelete").Checked = bPromptDelete;
+					Ui.Find<CheckBox>(f, "chkDoBatch").Checked = bDoBatch;
+					Ui.Press(f, true);
+				}),
+				Ui.On<T>(f => Ui.Click(f, "btnQuit")));
+		}
+
+		protected void FromLauncher(string sButton, params Step[] steps)
+		{
+			SplitUtil.frmSplitIt launcher = new SplitUtil.frmSplitIt();
+			launcher.Show();
+			Ui.Run(() => Ui.Click(launcher, sButton), steps);
+			launcher.Close();
+		}
+
+		protected byte[] MakeFile(string name, int size)
+		{
+			byte[] data = new byte[size];
+			new Random(size).NextBytes(data);
+			File.WriteAllBytes(sDir + name, data);
+			return data;
+		}
+
+		protected byte[] Join(string root, int count)
+		{
+			return Enumerable.Range(1, count).SelectMany(i => File.ReadAllBytes(sDir + root + ".split" + i)).ToArray();
+		}
+
+		protected string[] Pieces(string root)
+		{
+			return Directory.GetFiles(sDir, root + ".split*").Select(Path.GetFileName).OrderBy(n => n).ToArray();
+		}
+	}
+}
