@@ -56,7 +56,7 @@ namespace SplitIt.Tests
 				}),
 				Ui.Message(false, m => sQuestion = m),
 				Ui.Message(true, m => sRefusal = m),
-				Ui.On<frmMainSplit>(f => Ui.Click(f, "btnQuit")));
+				Ui.On<frmMainSplit>(f => f.Close()));
 
 			Assert.Equal("Target file already exists. Continue?", sQuestion);
 			Assert.Equal("Target file exists.  Please select another target file name.", sRefusal);
@@ -90,7 +90,7 @@ namespace SplitIt.Tests
 					Ui.Click(f, "btnGo");
 				}),
 				Ui.Message(true, messages.Add),
-				Ui.On<frmMainSplit>(f => Ui.Click(f, "btnQuit")));
+				Ui.On<frmMainSplit>(f => f.Close()));
 
 			Assert.Equal(new[]
 			{

@@ -14,7 +14,7 @@ namespace SplitIt.Tests
 			launcher.Show();
 			bool bLauncherHidden = false;
 			Ui.Run(() => Ui.Click(launcher, "btnSplit"),
-				Ui.On<disassembler.frmMainSplit>(f => { bLauncherHidden = !launcher.Visible; Ui.Click(f, "btnQuit"); }));
+				Ui.On<disassembler.frmMainSplit>(f => { bLauncherHidden = !launcher.Visible; f.Close(); }));
 			Assert.True(bLauncherHidden);
 			Assert.True(launcher.Visible);
 			launcher.Close();

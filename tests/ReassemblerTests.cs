@@ -20,7 +20,7 @@ namespace SplitIt.Tests
 					Ui.Find<System.Windows.Forms.CheckBox>(f, "chkFileDelete").Checked = bDeleteFiles;
 					Ui.Click(f, "btnGo");
 				}),
-			}.Concat(after).Concat(new[] { Ui.On<frmMainUnSplit>(f => Ui.Click(f, "btnQuit")) }).ToArray());
+			}.Concat(after).Concat(new[] { Ui.On<frmMainUnSplit>(f => f.Close()) }).ToArray());
 		}
 
 		private byte[] MakePieces()

@@ -1,9 +1,12 @@
-// Drives the program's real forms: a timer answers each modal form in turn while the job runs.
+// Drives the program's real forms: a thread answers each modal form in turn while the job runs.
+// Windows are closed with Close(), as by their close box: their Close button disposes the form, and
+// under Mono the modal loop of a disposed form at times never returns.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -21,42 +24,60 @@ namespace SplitIt.Tests
 
 	public static class Ui
 	{
-		// Runs start, which opens a modal form and returns once it closes; on each tick the first
-		// step left acts on the newest visible form if it is the form that step waits for.
+		// Runs start, which opens a modal form and returns once it closes. Meanwhile a thread looks
+		// at the newest visible form every 50 ms and, when it is the form that the first step left
+		// waits for, has the form run that step on its own thread.
 		public static void Run(Action start, params Step[] steps)
 		{
 			Queue<Step> queue = new Queue<Step>(steps);
 			DateTime deadline = DateTime.Now.AddSeconds(60);
-			bool bPending = false;
-			Timer timer = new Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
+			int iPending = 0;
+			bool bDone = false;
+			Thread driver = new Thread(() =>
 			{
-				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-				if (DateTime.Now > deadline)
+				while (!Volatile.Read(ref bDone))
 				{
-					timer.Stop();
-					foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList())
-						f.Close();
+					Thread.Sleep(50);
+					if (Volatile.Read(ref iPending) != 0)
+						continue;
+					try
+					{
+						Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+						if (top != null && DateTime.Now > deadline)
+						{
+							top.BeginInvoke((MethodInvoker)delegate
+							{
+								foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToList())
+									f.Close();
+							});
+							return;
+						}
+						if (top == null || queue.Count == 0 || !queue.Peek().Matches(top))
+							continue;
+						// The step may open a modal form and wait in it, so it is only posted.
+						Step step = queue.Peek();
+						Volatile.Write(ref iPending, 1);
+						top.BeginInvoke((MethodInvoker)delegate { Volatile.Write(ref iPending, 0); step.Act(top); });
+						queue.Dequeue();
+					}
+					catch (InvalidOperationException)
+					{
+						// The open forms changed while they were read, or the form has no handle
+						// yet: look again.
+						Volatile.Write(ref iPending, 0);
+					}
 				}
-				else if (!bPending && top != null && queue.Count > 0 && queue.Peek().Matches(top))
-				{
-					// The step runs after this tick returns: a tick that waits in a modal form
-					// would keep the timer from ticking again.
-					Step step = queue.Dequeue();
-					bPending = true;
-					top.BeginInvoke((MethodInvoker)delegate { bPending = false; step.Act(top); });
-				}
-			};
-			timer.Start();
+			});
+			driver.IsBackground = true;
+			driver.Start();
 			try
 			{
 				start();
 			}
 			finally
 			{
-				timer.Stop();
-				timer.Dispose();
+				Volatile.Write(ref bDone, true);
+				driver.Join();
 			}
 			Assert.True(queue.Count == 0, "Not reached: " + string.Join(", ", queue.Select(s => s.Name)));
 		}
@@ -153,7 +174,7 @@ namespace SplitIt.Tests
 				Ui.Press(f, true);
 			}));
 			steps.Add(Ui.Message(true));
-			steps.Add(Ui.On<disassembler.frmMainSplit>(f => Ui.Click(f, "btnQuit")));
+			steps.Add(Ui.On<disassembler.frmMainSplit>(f => f.Close()));
 			FromLauncher("btnSplit", steps.ToArray());
 			return sConfirmed;
 		}
@@ -169,7 +190,7 @@ namespace SplitIt.Tests
 					Ui.Find<CheckBox>(f, "chkDoBatch").Checked = bDoBatch;
 					Ui.Press(f, true);
 				}),
-				Ui.On<T>(f => Ui.Click(f, "btnQuit")));
+				Ui.On<T>(f => f.Close()));
 		}
 
 		protected void FromLauncher(string sButton, params Step[] steps)
