@@ -11,7 +11,7 @@ namespace SplitIt.Tests
 		public void SplitCutsTheSourceIntoTheConfirmedPieces()
 		{
 			byte[] source = MakeFile("data.bin", 3 * 1048576 + 12345);
-			Assert.Equal("data.bin.split1 ... data.bin.split2", Split("data.bin", ""));
+			Assert.Equal("data.bin.split1 ... data.bin.split2", Split("data.bin", null));
 			Assert.Equal(new[] { "data.bin.split1", "data.bin.split2" }, Pieces("data.bin"));
 			Assert.Equal(source, Join("data.bin", 2));
 		}
@@ -48,12 +48,7 @@ namespace SplitIt.Tests
 			string sQuestion = null;
 			string sRefusal = null;
 			FromLauncher("btnSplit",
-				Ui.On<frmMainSplit>(f =>
-				{
-					Ui.SetText(f, "txtFileNameToSplit", sDir + "data.bin");
-					Ui.SetText(f, "txtDesiredFileSize", "2");
-					Ui.Click(f, "btnGo");
-				}),
+				GoSplit("data.bin", "2"),
 				Ui.Message(false, m => sQuestion = m),
 				Ui.Message(true, m => sRefusal = m),
 				Ui.On<frmMainSplit>(f => f.Close()));
@@ -71,24 +66,11 @@ namespace SplitIt.Tests
 			MakeFile("small.bin", 1048576);
 			List<string> messages = new List<string>();
 			FromLauncher("btnSplit",
-				Ui.On<frmMainSplit>(f =>
-				{
-					Ui.SetText(f, "txtFileNameToSplit", sDir + "data.bin");
-					Ui.SetText(f, "txtDesiredFileSize", "");
-					Ui.Click(f, "btnGo");
-				}),
+				GoSplit("data.bin", ""),
 				Ui.Message(true, messages.Add),
-				Ui.On<frmMainSplit>(f =>
-				{
-					Ui.SetText(f, "txtDesiredFileSize", "4");
-					Ui.Click(f, "btnGo");
-				}),
+				GoSplit("data.bin", "4"),
 				Ui.Message(true, messages.Add),
-				Ui.On<frmMainSplit>(f =>
-				{
-					Ui.SetText(f, "txtFileNameToSplit", sDir + "small.bin");
-					Ui.Click(f, "btnGo");
-				}),
+				GoSplit("small.bin", null),
 				Ui.Message(true, messages.Add),
 				Ui.On<frmMainSplit>(f => f.Close()));
 

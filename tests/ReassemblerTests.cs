@@ -35,7 +35,7 @@ namespace SplitIt.Tests
 		public void ReassembleJoinsTheSplitPiecesAndDeletesThem()
 		{
 			byte[] source = MakeFile("data.bin", 3 * 1048576 + 12345);
-			Split("data.bin", "");
+			Split("data.bin", null);
 			File.Delete(sDir + "data.bin");
 
 			Reassemble(true, Ui.On<SummaryForm>(f => Ui.Press(f, true)), Ui.Message(true));

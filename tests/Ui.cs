@@ -152,21 +152,27 @@ namespace SplitIt.Tests
 			Directory.Delete(sDir, true);
 		}
 
-		// Splits sDir + name from a new Disassembler window that the launcher opens, with the given
-		// split size in MB ("" keeps the size the window suggests), and returns the piece names
-		// that the confirmation shows. The steps given answer what comes between Go! and the
-		// confirmation.
+		// Enters sDir + name and the split size in MB (null keeps the size the Disassembler
+		// suggests) and presses Go!.
+		protected Step GoSplit(string name, string sSplitSize)
+		{
+			return Ui.On<disassembler.frmMainSplit>(f =>
+			{
+				Ui.SetText(f, "txtFileNameToSplit", sDir + name);
+				if (sSplitSize != null)
+					Ui.SetText(f, "txtDesiredFileSize", sSplitSize);
+				Ui.Click(f, "btnGo");
+			});
+		}
+
+		// Splits sDir + name from a new Disassembler window that the launcher opens and returns
+		// the piece names that the confirmation shows. The steps given answer what comes between
+		// Go! and the confirmation.
 		protected string Split(string name, string sSplitSize, params Step[] between)
 		{
 			string sConfirmed = null;
 			List<Step> steps = new List<Step>();
-			steps.Add(Ui.On<disassembler.frmMainSplit>(f =>
-			{
-				Ui.SetText(f, "txtFileNameToSplit", sDir + name);
-				if (sSplitSize != "")
-					Ui.SetText(f, "txtDesiredFileSize", sSplitSize);
-				Ui.Click(f, "btnGo");
-			}));
+			steps.Add(GoSplit(name, sSplitSize));
 			steps.AddRange(between);
 			steps.Add(Ui.On<ConfirmSplitForm.frmConfirmSplit>(f =>
 			{
