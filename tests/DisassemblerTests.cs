@@ -98,5 +98,27 @@ namespace SplitIt.Tests
 			Assert.Equal("COPY /B \"data.bin.split1\"+\"data.bin.split2\"+\"data.bin.split3\"+\"data.bin.split4\" \"data.bin\"",
 				File.ReadAllText(sDir + "join-data.bin.bat"));
 		}
+
+		[Fact]
+		public void BatchFileLandsInATargetDirectoryWithoutTrailingSeparator()
+		{
+			MakeFile("data.bin", 3 * 1048576 + 12345);
+			Directory.CreateDirectory(sDir + "out");
+			Split("data.bin", "2", sDir + "out");
+			Assert.Equal("COPY /B \"data.bin.split1\"+\"data.bin.split2\" \"data.bin\"",
+				File.ReadAllText(sDir + "out/join-data.bin.bat"));
+		}
+
+		[Fact]
+		public void ReadSizeThatDoesNotDivideThePieceSizeStillGivesFullPieces()
+		{
+			byte[] source = MakeFile("data.bin", 3 * 1048576 + 524288 + 3);
+			SaveOptions<frmMainSplit>(true, false, 1000000);
+			Assert.Equal("data.bin.split1 ... data.bin.split4", Split("data.bin", "1"));
+			Assert.Equal(4, Pieces("data.bin").Length);
+			for (int i = 1; i <= 3; i++)
+				Assert.Equal(1048576, new FileInfo(sDir + "data.bin.split" + i).Length);
+			Assert.Equal(source, Join("data.bin", 4));
+		}
 	}
 }

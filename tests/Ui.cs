@@ -152,13 +152,15 @@ namespace SplitIt.Tests
 			Directory.Delete(sDir, true);
 		}
 
-		// Enters sDir + name and the split size in MB (null keeps the size the Disassembler
-		// suggests) and presses Go!.
-		protected Step GoSplit(string name, string sSplitSize)
+		// Enters sDir + name, the target directory (null keeps sDir) and the split size in MB
+		// (null keeps the size the Disassembler suggests) and presses Go!.
+		protected Step GoSplit(string name, string sSplitSize, string sTargetDirectory = null)
 		{
 			return Ui.On<disassembler.frmMainSplit>(f =>
 			{
 				Ui.SetText(f, "txtFileNameToSplit", sDir + name);
+				if (sTargetDirectory != null)
+					Ui.SetText(f, "txtTargetDirectory", sTargetDirectory);
 				if (sSplitSize != null)
 					Ui.SetText(f, "txtDesiredFileSize", sSplitSize);
 				Ui.Click(f, "btnGo");
@@ -168,11 +170,11 @@ namespace SplitIt.Tests
 		// Splits sDir + name from a new Disassembler window that the launcher opens and returns
 		// the piece names that the confirmation shows. The steps given answer what comes between
 		// Go! and the confirmation.
-		protected string Split(string name, string sSplitSize, params Step[] between)
+		protected string Split(string name, string sSplitSize, string sTargetDirectory = null, params Step[] between)
 		{
 			string sConfirmed = null;
 			List<Step> steps = new List<Step>();
-			steps.Add(GoSplit(name, sSplitSize));
+			steps.Add(GoSplit(name, sSplitSize, sTargetDirectory));
 			steps.AddRange(between);
 			steps.Add(Ui.On<ConfirmSplitForm.frmConfirmSplit>(f =>
 			{
@@ -186,7 +188,7 @@ namespace SplitIt.Tests
 		}
 
 		// Saves the Options dialog of a window of type T that the launcher opens.
-		protected void SaveOptions<T>(bool bPromptDelete, bool bDoBatch) where T : Form
+		protected void SaveOptions<T>(bool bPromptDelete, bool bDoBatch, int iNumberOfBytes = 65536) where T : Form
 		{
 			FromLauncher(typeof(T) == typeof(disassembler.frmMainSplit) ? "btnSplit" : "btnUnSplit",
 				Ui.On<T>(f => Ui.Click(f, "btnOptions")),
@@ -194,6 +196,7 @@ namespace SplitIt.Tests
 				{
 					Ui.Find<CheckBox>(f, "chkPromptDelete").Checked = bPromptDelete;
 					Ui.Find<CheckBox>(f, "chkDoBatch").Checked = bDoBatch;
+					Ui.Find<NumericUpDown>(f, "nudNumberOfBytes").Value = iNumberOfBytes;
 					Ui.Press(f, true);
 				}),
 				Ui.On<T>(f => f.Close()));

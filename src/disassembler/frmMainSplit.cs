@@ -662,7 +662,7 @@ namespace disassembler
 				callback.ReDraw();
 				while ( _continue )
 				{
-					int bytesRead = brSourceFile.Read(dataBlock, 0, dataBlockSize);
+					int bytesRead = brSourceFile.Read(dataBlock, 0, (int)Math.Min(dataBlockSize, lCalculatedSplitFileSize - lBytesInFile));
 					if(bytesRead == 0) break;//EOF
 
 					bwSplitFile.Write( dataBlock, 0, bytesRead );
@@ -672,9 +672,9 @@ namespace disassembler
                     lPercentComplete = lBytesRead / lOnePercent;
 					callback.StepTo( (int)lPercentComplete );
 					Thread.Sleep( 0 );
-					// A piece is closed once it reaches or passes the piece size. Each read adds
-					// up to one block, so a piece can go past the piece size by less than one
-					// block. The next piece is opened only while bytes of the source remain.
+					// A piece is closed once it reaches the piece size. Each read takes no more than
+					// the piece still lacks, so a piece never goes past the piece size. The next
+					// piece is opened only while bytes of the source remain.
 					if( lBytesInFile >= lCalculatedSplitFileSize )
 					{
 						bwSplitFile.Close();
@@ -817,9 +817,8 @@ namespace disassembler
 			{
 				if( gfrmOptionMenu.OPT_DoBatch() )
 				{
-					// No separator is added here. This relies on the target directory ending in a
-					// backslash, as it does when it is filled in from the source path.
-					string sFileName = txtTargetDirectory.Text + @"join-" + txtNewFilesRootName.Text + ".bat";
+					// The batch file goes into the target directory beside the pieces.
+					string sFileName = txtTargetDirectory.Text + @"\join-" + txtNewFilesRootName.Text + ".bat";
 					if( System.IO.File.Exists( sFileName ) )
 						System.IO.File.Delete( sFileName );
 
