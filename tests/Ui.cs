@@ -168,14 +168,12 @@ namespace SplitIt.Tests
 		}
 
 		// Splits sDir + name from a new Disassembler window that the launcher opens and returns
-		// the piece names that the confirmation shows. The steps given answer what comes between
-		// Go! and the confirmation.
-		protected string Split(string name, string sSplitSize, string sTargetDirectory = null, params Step[] between)
+		// the piece names that the confirmation shows.
+		protected string Split(string name, string sSplitSize, string sTargetDirectory = null)
 		{
 			string sConfirmed = null;
 			List<Step> steps = new List<Step>();
 			steps.Add(GoSplit(name, sSplitSize, sTargetDirectory));
-			steps.AddRange(between);
 			steps.Add(Ui.On<ConfirmSplitForm.frmConfirmSplit>(f =>
 			{
 				sConfirmed = Ui.Find<TextBox>(f, "txtSplitFileNames").Text;
