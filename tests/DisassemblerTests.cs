@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using disassembler;
 using Xunit;
 
@@ -64,6 +65,10 @@ namespace SplitIt.Tests
 		{
 			MakeFile("data.bin", 4 * 1048576);
 			MakeFile("small.bin", 1048576);
+			SaveOptions<frmMainSplit>(false, true);
+			string[] oldPieces = { "data.bin.split1", "data.bin.split2", "data.bin.split3", "small.bin.split1" };
+			foreach (string piece in oldPieces)
+				MakeFile(piece, 10);
 			List<string> messages = new List<string>();
 			FromLauncher("btnSplit",
 				GoSplit("data.bin", ""),
@@ -80,7 +85,7 @@ namespace SplitIt.Tests
 				"Desired split file size is greater than or equal to source file, please re-enter split file size.",
 				"File size is less than 1M.",
 			}, messages);
-			Assert.Empty(Directory.GetFiles(sDir, "*.split*"));
+			Assert.Equal(oldPieces, Pieces("data.bin").Concat(Pieces("small.bin")));
 		}
 
 		[Fact]

@@ -515,8 +515,8 @@ namespace disassembler
 					lExistingFiles++;
 
 				// Existing pieces are deleted once the user confirms, or without asking when the
-				// option prompt is off.
-				if( lExistingFiles > 0 )
+				// option prompt is off. After an input error nothing is split, so nothing is deleted.
+				if( sError == "" && lExistingFiles > 0 )
 				{
 					DialogResult dr = DialogResult.OK;
 					if( gfrmOptionMenu.OPT_GetPromptDelete() )
@@ -533,8 +533,7 @@ namespace disassembler
 
 				bSuccess = true;
 
-				// Any earlier error message wins. The existing-file check above still runs, and
-				// may delete files, even when an error was already found.
+				// Any earlier error message wins; the existing-file check above runs only without one.
 				if( sError != "" )
 				{
 					MessageBox.Show( sError, "Invalid input", MessageBoxButtons.OK, MessageBoxIcon.Warning );
