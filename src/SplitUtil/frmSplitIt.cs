@@ -171,6 +171,7 @@ namespace SplitUtil
 			frm.SPL_CentreForm (this.Left, this.Width, this.Top, this.Height);
 			// ShowDialog blocks until the dialog closes, so Show runs only after the user is done.
 			frm.ShowDialog ();
+			frm.Dispose ();
 			this.Show ();
 		}
 
@@ -181,6 +182,7 @@ namespace SplitUtil
 			// Same hide, place, show modally and reshow order as btnSplit_Click.
 			frm.USPL_CentreForm (this.Left, this.Width, this.Top, this.Height);
 			frm.ShowDialog ();
+			frm.Dispose ();
 			this.Show ();
 		}
 
