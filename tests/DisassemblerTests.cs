@@ -12,6 +12,8 @@ namespace SplitIt.Tests
 		public void SplitCutsTheSourceIntoTheConfirmedPieces()
 		{
 			byte[] source = MakeFile("data.bin", 3 * 1048576 + 12345);
+			// An older, longer second piece that the scan for existing pieces does not reach.
+			MakeFile("data.bin.split2", 3 * 1048576);
 			Assert.Equal("data.bin.split1 ... data.bin.split2", Split("data.bin", null));
 			Assert.Equal(new[] { "data.bin.split1", "data.bin.split2" }, Pieces("data.bin"));
 			Assert.Equal(source, Join("data.bin", 2));
@@ -58,6 +60,26 @@ namespace SplitIt.Tests
 			Assert.Equal("Target file exists.  Please select another target file name.", sRefusal);
 			Assert.Equal(4, Pieces("data.bin").Length);
 			Assert.Equal(oldPieces, Join("data.bin", 4));
+		}
+
+		[Fact]
+		public void APieceThatCannotBeWrittenFailsTheSplitAfterOneThatWorked()
+		{
+			MakeFile("data.bin", 3 * 1048576 + 12345);
+			MakeFile("other.bin", 3 * 1048576 + 12345);
+			Directory.CreateDirectory(sDir + "other.bin.split2");
+			List<string> messages = new List<string>();
+			FromLauncher("btnSplit",
+				GoSplit("data.bin", null),
+				Ui.On<ConfirmSplitForm.frmConfirmSplit>(f => Ui.Press(f, true)),
+				Ui.Message(true),
+				GoSplit("other.bin", null),
+				Ui.On<ConfirmSplitForm.frmConfirmSplit>(f => Ui.Press(f, true)),
+				Ui.Message(true, messages.Add),
+				Ui.On<frmMainSplit>(f => f.Close()));
+
+			Assert.Equal(new[] { "File was not split!" }, messages);
+			Assert.False(File.Exists(sDir + "other.bin.split1"));
 		}
 
 		[Fact]

@@ -450,11 +450,12 @@ namespace disassembler
 						// The split runs on a pool thread and reports through the progress window,
 						// which is shown modally below. ShowDialog returns only after the worker
 						// calls End, so the batch file and the result message run after the split
-						// has finished.
+						// has finished; the batch file is written only for a split that worked.
 						System.Threading.ThreadPool.QueueUserWorkItem( new System.Threading.WaitCallback( _DoSplit ), wnd );
 						DateTime dtStart = DateTime.Now;
 						wnd.ShowDialog();
-						_DoBatchFile();
+						if( gbSuccess )
+							_DoBatchFile();
 						DateTime dtEnd = DateTime.Now;
 						TimeSpan ts = dtEnd.Subtract( dtStart );
 						if( gbSuccess )
@@ -608,10 +609,10 @@ namespace disassembler
 				{
 					_GetFileSize( txtFileNameToSplit.Text );
 					// The root name is the last path segment. The target directory is what is left
-					// after removing that text, so it keeps its trailing backslash.
+					// after cutting that text off the end, so it keeps its trailing backslash.
 					string[] sList = txtFileNameToSplit.Text.Split('\\', Path.DirectorySeparatorChar);
 					txtNewFilesRootName.Text = sList[sList.Length-1];
-					txtTargetDirectory.Text = txtFileNameToSplit.Text.Replace(txtNewFilesRootName.Text,"");
+					txtTargetDirectory.Text = txtFileNameToSplit.Text.Substring(0, txtFileNameToSplit.Text.Length - txtNewFilesRootName.Text.Length);
 				}
 				else
 				{
@@ -635,14 +636,14 @@ namespace disassembler
 			try
 			{
 				callback.Begin( 0, 100 );
-				string sTempFileName = txtFileNameToSplit.Text;
-				string sFileName = txtTargetDirectory.Text + @"\" + txtNewFilesRootName.Text + ".split";
+				// The names are read on the form's own thread.
+				string sTempFileName = (string)Invoke( new Func<string>( delegate { return txtFileNameToSplit.Text; } ) );
+				string sFileName = (string)Invoke( new Func<string>( delegate { return txtTargetDirectory.Text + @"\" + txtNewFilesRootName.Text + ".split"; } ) );
 				fsSourceFile = new System.IO.FileStream( sTempFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read );
 				brSourceFile = new System.IO.BinaryReader( fsSourceFile );
 				int i = 1;
-				// OpenOrCreate does not truncate, so the validation deletes any existing pieces
-				// first.
-				fsSplitFile = new System.IO.FileStream( sFileName + i, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write );
+				// Create truncates a piece that is already there, so no old bytes stay behind.
+				fsSplitFile = new System.IO.FileStream( sFileName + i, System.IO.FileMode.Create, System.IO.FileAccess.Write );
 				bwSplitFile = new System.IO.BinaryWriter( fsSplitFile );
 				callback.SetText( "Creating file " + sFileName + i );
 
@@ -683,7 +684,7 @@ namespace disassembler
 						i++; //Next file
 						if( lBytesRead < glSourceFileSize )
 						{
-							fsSplitFile = new System.IO.FileStream( sFileName + i, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write );
+							fsSplitFile = new System.IO.FileStream( sFileName + i, System.IO.FileMode.Create, System.IO.FileAccess.Write );
 							bwSplitFile = new System.IO.BinaryWriter( fsSplitFile );
 							callback.SetText( "Creating file " + sFileName + i );
 						}
@@ -692,7 +693,7 @@ namespace disassembler
 				}
 				gbSuccess = true;
 			}
-			catch( ThreadAbortException )
+			catch( Exception )
 			{
 				gbSuccess = false;
 			}
@@ -836,8 +837,9 @@ namespace disassembler
 					sr.Close();
 				}
 			}
-			catch
+			catch( Exception ee ) 
 			{
+				MessageBox.Show( "Application Error: " + ee, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Warning );
 			}
 		}
 	}
