@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using reassembler;
 using summaryForm;
 using Xunit;
@@ -17,7 +18,7 @@ namespace SplitIt.Tests
 				Ui.On<frmMainUnSplit>(f =>
 				{
 					Ui.SetText(f, "txtFileNameToUnSplit", sDir + "data.bin.split1");
-					Ui.Find<System.Windows.Forms.CheckBox>(f, "chkFileDelete").Checked = bDeleteFiles;
+					Ui.Find<CheckBox>(f, "chkFileDelete").Checked = bDeleteFiles;
 					Ui.Click(f, "btnGo");
 				}),
 			}.Concat(after).Concat(new[] { Ui.On<frmMainUnSplit>(f => f.Close()) }).ToArray());
@@ -38,9 +39,36 @@ namespace SplitIt.Tests
 			Split("data.bin", null);
 			File.Delete(sDir + "data.bin");
 
-			Reassemble(true, Ui.On<SummaryForm>(f => Ui.Press(f, true)), Ui.Message(true));
+			// The copy runs on a pool thread; the source box is cleared on the window's own thread.
+			bool bClearedOffThread = false;
+			Reassemble(true, Ui.On<SummaryForm>(f =>
+			{
+				Ui.Find<TextBox>(Application.OpenForms.OfType<frmMainUnSplit>().Single(), "txtFileNameToUnSplit").TextChanged +=
+					(s, e) => bClearedOffThread |= ((Control)s).InvokeRequired;
+				Ui.Press(f, true);
+			}), Ui.Message(true));
+			Assert.False(bClearedOffThread);
 			Assert.Equal(source, File.ReadAllBytes(sDir + "data.bin"));
 			Assert.Empty(Pieces("data.bin"));
+		}
+
+		[Fact]
+		public void PiecesUnderAHundredBytesJoin()
+		{
+			byte[] joined = MakeFile("data.bin.split1", 50).Concat(MakeFile("data.bin.split2", 30)).ToArray();
+			Reassemble(false, Ui.On<SummaryForm>(f => Ui.Press(f, true)), Ui.Message(true));
+			Assert.Equal(joined, File.ReadAllBytes(sDir + "data.bin"));
+		}
+
+		[Fact]
+		public void AFailedCopySaysSoAndKeepsThePieces()
+		{
+			MakePieces();
+			Directory.CreateDirectory(sDir + "data.bin");
+			string sMessage = null;
+			Reassemble(true, Ui.On<SummaryForm>(f => Ui.Press(f, true)), Ui.Message(true, m => sMessage = m));
+			Assert.Equal("File was not split! Split interrupted.", sMessage);
+			Assert.Equal(3, Pieces("data.bin").Length);
 		}
 
 		[Fact]

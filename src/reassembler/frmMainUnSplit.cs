@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
 using System.IO;
+using System.Text.RegularExpressions;
 using Microsoft.Samples.WinForms.Extras;
 using MWA.Progress;
 using summaryForm;
@@ -302,10 +303,10 @@ namespace reassembler
         {
             try
             {
-                // Every "split1" in the path is removed, and piece names are rebuilt by appending
-                // "split" plus a number. For example, "C:\x\movie.avi.split1" becomes
+                // The "split1" at the end of the path is removed, and piece names are rebuilt by
+                // appending "split" plus a number. For example, "C:\x\movie.avi.split1" becomes
                 // "C:\x\movie.avi." and the second piece is "C:\x\movie.avi.split2".
-                string originalFileName = txtFileNameToUnSplit.Text.Replace("split1","");
+                string originalFileName = Regex.Replace(txtFileNameToUnSplit.Text, "split1$", "");
                 bool isFile = File.Exists(txtFileNameToUnSplit.Text);
                 giFinalFileNumber = 0;
                 // This counts the consecutive pieces, starting with number 1 and stopping at the
@@ -426,14 +427,14 @@ namespace reassembler
             IProgressCallback callback;
             callback = status as IProgressCallback;
             // The worker rebuilds the same base name as btnGo_Click so that it opens the pieces
-            // that were counted.
-            string originalFileName = txtFileNameToUnSplit.Text.Replace("split1", "");
+            // that were counted. The form's controls are read and written on its own thread.
+            string originalFileName = (string)Invoke(new Func<string>(delegate { return Regex.Replace(txtFileNameToUnSplit.Text, "split1$", ""); }));
             try
             {
-                // The flag starts true, and only a ThreadAbortException clears it here. It decides
-                // both the success message and whether the pieces are deleted.
+                // The flag starts true, and any error in the copy clears it here. It decides both
+                // the success message and whether the pieces are deleted.
                 gbSuccess = true;
-                string reassembleFileName = txtTargetDirectory.Text + "\\" + txtTargetFileName.Text;
+                string reassembleFileName = (string)Invoke(new Func<string>(delegate { return txtTargetDirectory.Text + "\\" + txtTargetFileName.Text; }));
                 callback.Begin(0, 100);
                 if (File.Exists(reassembleFileName))
                     File.Delete(reassembleFileName);
@@ -447,9 +448,9 @@ namespace reassembler
                 callback.SetText("Unsplitting file " + originalFileName + "split" + addOnCounter + "  (" + addOnCounter + " of " + giFinalFileNumber + ")");
                 long lFileLength = fsSourceFile.Length;
                 // Progress is measured per piece. For a 5000-byte piece, lOnePercent is 50, and
-                // each 50 bytes written advances the bar by one step.
-                long lOnePercent = lFileLength / 100;
-                int intPosition = 0;
+                // each 50 bytes written advances the bar by one step. It is at least 1 byte.
+                long lOnePercent = Math.Max(lFileLength / 100, 1);
+                long intPosition = 0;
                 long intPercent = 0;
 
                 callback.StepTo((int)(intPercent));
@@ -495,7 +496,7 @@ namespace reassembler
                     }
                 }
             }
-            catch (ThreadAbortException)
+            catch (Exception)
             {
                 gbSuccess = false;
             }
@@ -531,7 +532,7 @@ namespace reassembler
                     {
                         File.Delete(originalFileName + "split" + fileNumber);
                     }
-                    txtFileNameToUnSplit.Text = "";
+                    Invoke((MethodInvoker)delegate { txtFileNameToUnSplit.Text = ""; });
                 }
                 // End closes the progress dialog, which lets ShowDialog in btnGo_Click return.
                 callback.End();
@@ -543,7 +544,7 @@ namespace reassembler
 
             try
             {
-                string originalFileName = txtFileNameToUnSplit.Text.Replace("split1", "");
+                string originalFileName = Regex.Replace(txtFileNameToUnSplit.Text, "split1$", "");
                 // This sums the lengths of pieces 1 to giFinalFileNumber. On any error the partial
                 // sum is returned and glTotalFileSize is left unchanged.
                 for (int fileNumber = 1; fileNumber <= giFinalFileNumber; fileNumber++)
