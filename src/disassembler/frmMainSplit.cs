@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
-using System.Management;
 
 
 
@@ -336,7 +335,7 @@ namespace disassembler
 			try
 			{
 				OpenFileDialog lofg = new OpenFileDialog();
-				lofg.InitialDirectory = System.IO.Directory.GetDirectoryRoot( System.IO.Directory.GetCurrentDirectory() );;
+				lofg.InitialDirectory = System.IO.Directory.GetDirectoryRoot( System.IO.Directory.GetCurrentDirectory() );
 				lofg.Title = "Open database file";
 				lofg.Filter = "All files (*.*)|*.*";
 				lofg.FilterIndex = 2;
@@ -373,13 +372,12 @@ namespace disassembler
 			string sResult = "";
 			try
 			{
-				long sFileSize = lFileSize;
 				// Rounds up to whole megabytes, so any partial megabyte counts as a full one.
 				// Example: 1,048,577 bytes shows as 2.
-				sFileSize = sFileSize / c1Meg;
+				long lMegabytes = lFileSize / c1Meg;
 				if ( lFileSize % c1Meg > 0 )
-					sFileSize++;
-				sResult = sFileSize.ToString("N0");
+					lMegabytes++;
+				sResult = lMegabytes.ToString("N0");
 			}
 			catch( Exception ee ) 
 			{
@@ -403,12 +401,11 @@ namespace disassembler
 				// Example: a 700,000,000 byte file gives 350,000,000 bytes, which is 333 MB and a
 				// remainder, so 334 is shown. The stored size keeps the exact half plus one byte,
 				// so an odd length still fits in two pieces.
-				if( lFileSize <= c600Meg ) // for date cd's, this should be sufficient
+				if( lFileSize <= c600Meg ) // for data CDs, this should be sufficient
 				{					
-					long sl = l/2;
-					l = sl;
+					l = l/2;
 					lCalculatedSplitFileSize = (l + 1); // add one byte for remainder
-					if ( sl % c1Meg > 0 )
+					if ( l % c1Meg > 0 )
 						l = l + c1Meg;
 				}
 				else
@@ -462,7 +459,7 @@ namespace disassembler
 						{				
 							double d = ts.TotalSeconds;
 							double md = (glSourceFileSize/d);
-							double mbs = md/1048576;
+							double mbs = md/c1Meg;
 							string sResult = "File was split successfully in " + d.ToString( "N2" ) + " seconds at a rate of " + mbs.ToString( "N2" ) + " Mb/s";
 							MessageBox.Show( sResult, @"File Split Complete", MessageBoxButtons.OK, MessageBoxIcon.Information );
 						}
@@ -650,7 +647,7 @@ namespace disassembler
 				// The block size comes from the options form and sets the read and write buffer
 				// for each loop pass.
 				int dataBlockSize = gfrmOptionMenu.OPT_GetNumberOfBytes(); // get how many bytes to read/write at a time
-				byte[] dataBlock = new byte[(int)dataBlockSize];
+				byte[] dataBlock = new byte[dataBlockSize];
 				long lBytesInFile = 0;
 				long lBytesRead = 0;
 				// One percent of the source size. The validity check only allows files above 1 MB,
@@ -667,7 +664,7 @@ namespace disassembler
 
 					bwSplitFile.Write( dataBlock, 0, bytesRead );
 					bwSplitFile.Flush();
-					lBytesInFile = lBytesInFile + (long)bytesRead;
+					lBytesInFile = lBytesInFile + bytesRead;
 					lBytesRead = lBytesRead + bytesRead;
                     lPercentComplete = lBytesRead / lOnePercent;
 					callback.StepTo( (int)lPercentComplete );
@@ -752,11 +749,10 @@ namespace disassembler
 				// path.
 				string sTemp = "\"" + txtTargetDirectory.Text.Remove(2,(txtTargetDirectory.Text.Length-2)) + "\"";
 				sDrive += sTemp;
-				System.Management.ManagementObject ManagementObject = new System.Management.ManagementObject(sDrive);
-				ManagementObject.Get();
-				PropertyDataCollection pdDevice = ManagementObject.Properties; 
+				System.Management.ManagementObject moLogicalDisk = new System.Management.ManagementObject(sDrive);
+				moLogicalDisk.Get();
 				
-				ulong lFreeSpace = (ulong)ManagementObject.Properties ["FreeSpace"].Value;
+				ulong lFreeSpace = (ulong)moLogicalDisk.Properties ["FreeSpace"].Value;
 				ulong lSourceFileSize = System.Convert.ToUInt64( glSourceFileSize );
 				// Free space is compared against the whole source size, since all the pieces
 				// together take up that much.
