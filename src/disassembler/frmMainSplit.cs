@@ -398,8 +398,8 @@ namespace disassembler
 					lCalculatedSplitFileSize = l;
 				}
 				// The suggested piece is half the file, rounded up to whole megabytes for display.
-				// Example: a 700,000,000 byte file gives 350,000,000 bytes, which is 333 MB and a
-				// remainder, so 334 is shown. The stored size keeps the exact half plus one byte,
+				// Example: a 500,000,000 byte file gives 250,000,000 bytes, which is 238 MB and a
+				// remainder, so 239 is shown. The stored size keeps the exact half plus one byte,
 				// so an odd length still fits in two pieces.
 				if( lFileSize <= c600Meg ) // for data CDs, this should be sufficient
 				{					
