@@ -273,16 +273,16 @@ namespace reassembler
         {
             try
             {
-                OpenFileDialog folderBrowse = new OpenFileDialog();
-                folderBrowse.InitialDirectory = Directory.GetDirectoryRoot(Directory.GetCurrentDirectory());
-                folderBrowse.Title = "Browse For File";
-                folderBrowse.Filter = "SPLIT files (*.split1)|*.SPLIT1";
-                folderBrowse.FilterIndex = 2;
-                folderBrowse.RestoreDirectory = true;
+                OpenFileDialog fileBrowse = new OpenFileDialog();
+                fileBrowse.InitialDirectory = Directory.GetDirectoryRoot(Directory.GetCurrentDirectory());
+                fileBrowse.Title = "Browse For File";
+                fileBrowse.Filter = "SPLIT files (*.split1)|*.SPLIT1";
+                fileBrowse.FilterIndex = 2;
+                fileBrowse.RestoreDirectory = true;
 
-                if (folderBrowse.ShowDialog() == DialogResult.OK)
+                if (fileBrowse.ShowDialog() == DialogResult.OK)
                 {
-                    txtFileNameToUnSplit.Text = folderBrowse.FileName;
+                    txtFileNameToUnSplit.Text = fileBrowse.FileName;
                 }
                 else
                 {
@@ -372,7 +372,7 @@ namespace reassembler
                 if (bContinue)
                 {
                     SummaryForm summaryForm = new SummaryForm();
-                    string sSplitFiles = "" + originalFileName + "split1 ... " + originalFileName + "split" + giFinalFileNumber;
+                    string sSplitFiles = originalFileName + "split1 ... " + originalFileName + "split" + giFinalFileNumber;
                     summaryForm.FillSummary(txtTargetFileName.Text, txtTargetDirectory.Text, sSplitFiles);
                     if (summaryForm.ShowDialog() == DialogResult.Cancel)
                         bContinue = false;
@@ -450,10 +450,10 @@ namespace reassembler
                 // Progress is measured per piece. For a 5000-byte piece, lOnePercent is 50, and
                 // each 50 bytes written advances the bar by one step. It is at least 1 byte.
                 long lOnePercent = Math.Max(lFileLength / 100, 1);
-                long intPosition = 0;
-                long intPercent = 0;
+                long lPosition = 0;
+                long lPercent = 0;
 
-                callback.StepTo((int)(intPercent));
+                callback.StepTo((int)lPercent);
                 int bufSize = gfrmOptionMenu.OPT_GetNumberOfBytes();
                 byte[] buffer = new byte[bufSize];
                 callback.ReDraw();
@@ -461,8 +461,8 @@ namespace reassembler
                 {
                     // A read of 0 bytes marks the end of the current piece. The loop then either
                     // stops at the last piece or moves on to the next one.
-                    int offset = brSourceFile.Read(buffer, 0, bufSize);
-                    if (offset == 0)
+                    int bytesRead = brSourceFile.Read(buffer, 0, bufSize);
+                    if (bytesRead == 0)
                     {
                         if (addOnCounter == giFinalFileNumber)
                         {
@@ -481,17 +481,17 @@ namespace reassembler
                         callback.SetText("Unsplitting file " + originalFileName + "split" + addOnCounter + "  (" + addOnCounter + " of " + giFinalFileNumber + ")");
                         // The position resets so the percentage restarts from zero for the new
                         // piece.
-                        intPosition = 0;
+                        lPosition = 0;
                     }
                     else
                     {
-                        bwTargetFile.Write(buffer, 0, offset);
+                        bwTargetFile.Write(buffer, 0, bytesRead);
                         // Flushing after each buffer pushes every block to the target stream
                         // before the position advances.
                         bwTargetFile.Flush();
-                        intPosition += offset;
-                        intPercent = intPosition / lOnePercent;
-                        callback.StepTo((int)(intPercent));
+                        lPosition += bytesRead;
+                        lPercent = lPosition / lOnePercent;
+                        callback.StepTo((int)lPercent);
                         Thread.Sleep(0);
                     }
                 }
@@ -552,7 +552,6 @@ namespace reassembler
                     string Filename = originalFileName + "split" + fileNumber;
                     FileInfo oInfo = new FileInfo(Filename);
                     lTemp += oInfo.Length;
-                    oInfo = null;
                 }
                 glTotalFileSize = lTemp;
             }
@@ -576,8 +575,6 @@ namespace reassembler
                 queryString += directoryToPath;
                 ManagementObject drivespace = new ManagementObject(queryString);
                 drivespace.Get();
-
-                PropertyDataCollection test1 = drivespace.Properties;
 
                 // WMI reports FreeSpace as an unsigned 64-bit byte count.
                 ulong lFreeSize = (ulong)(drivespace.Properties["FreeSpace"].Value);
