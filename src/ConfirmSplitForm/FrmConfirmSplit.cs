@@ -236,11 +236,11 @@ this.lblSourceFile});
 		/// in the MB units the labels name. Call this before the form is shown so the boxes are
 		/// filled when it appears.
 		/// </summary>
-		public void CompleteConfirmForm(string strSourceFile, string strSourceFileInfo,
+		public void CompleteConfirmForm(string strSourceFile, string strSourceFileSize,
 			string strSplitFileNames, string strSplitFileSize, string strTargetDir)
 		{
 			txtSourceFile.Text = strSourceFile;
-			txtSourceFileSize.Text = strSourceFileInfo;
+			txtSourceFileSize.Text = strSourceFileSize;
 			txtSplitFileNames.Text = strSplitFileNames;
 			txtSplitFileSize.Text = strSplitFileSize;
 			txtTargetDirectory.Text = strTargetDir;

@@ -14,7 +14,7 @@ namespace SplitUtil
 {
 	public class frmSplitIt : System.Windows.Forms.Form
 	{
-		#region Save and Restore settings settings procs
+		#region Save and Restore settings procs
 		//
 		// To persist various window states...
 		private int m_data = 34;
@@ -153,13 +153,13 @@ namespace SplitUtil
 		{
 			// If the value is missing, GetValue returns the current m_data, so a first run keeps
 			// 34; a stored value that is not an int makes the cast throw.
-			m_data = (int) key.GetValue("m_data", (int)m_data);
+			m_data = (int) key.GetValue("m_data", m_data);
 		}
 
 		private void SaveState(object sender, Microsoft.Win32.RegistryKey key)
 		{
 			// Stored as an int so that the cast in LoadState works on the next run.
-			key.SetValue("m_data", (int)m_data);
+			key.SetValue("m_data", m_data);
 		}
 		//////////////////////////////////////////////
 		private void btnSplit_Click(object sender, System.EventArgs e)
